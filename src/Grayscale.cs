@@ -1,0 +1,71 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Scene singleton; the last instance to wake becomes Instance.
+/// </summary>
+[Serializable]
+public sealed class Grayscale : MonoBehaviour 
+{
+	public SleekRender.SleekRenderSettings NormalProfile = default;
+	private static Grayscale _instance;
+
+	public static Grayscale Instance
+    {
+        get { return _instance; }
+    }
+
+	bool onChange = false;
+	float value;
+
+	void Awake ()
+	{
+		_instance = this;
+		// Start with colorize alpha at zero, so the colour overlay is off.
+		NormalProfile.colorize.a = 0;
+    }
+
+    void Update()
+    {
+		if(onChange)
+		{
+			// The byte cast truncates each step, so the lerp cannot settle on the target; the
+			// threshold checks below snap it.
+			NormalProfile.colorize.a = (byte)Mathf.Lerp(NormalProfile.colorize.a,value,5*Time.deltaTime);
+			// Rising to 255 ends at 90 percent of the target; falling to 0 ends once alpha is 0.
+			if (value >=255)
+			{
+				if (NormalProfile.colorize.a >= value*.9f)
+				{
+					onChange =false;
+					NormalProfile.colorize.a = (byte)value;
+				}
+			}
+			else
+			{
+				if (NormalProfile.colorize.a <= value*.1f)
+				{
+					onChange =false;
+					NormalProfile.colorize.a = (byte)value;
+				}
+			}
+		}
+    }
+
+	/// <summary>
+	/// true fades alpha to 0, false fades it to 255; the change then runs over several frames in
+	/// Update.
+	/// </summary>
+	public void SetGrayScale(bool turnOn)
+	{
+		if (turnOn)
+		{
+			value = 0;
+		}
+		else
+		{
+			value = 255;
+		}
+		onChange = true;
+	}
+}
