@@ -25,10 +25,10 @@ public class CubeGenerator : MonoBehaviour
             for (int j = 0; j < Heigth; j++)
             {
                 // Example: Width 4 gives x = -2, -1, 0, 1.
-                _cubeMeshes[i] = Instantiate(CubeMeshPrefab, new Vector3(-Width / 2f + i, -Heigth / 2f + j, 0), Quaternion.identity, transform);
-                _cubeMeshes[i].Initialize();
+                _cubeMeshes[i * Heigth + j] = Instantiate(CubeMeshPrefab, new Vector3(-Width / 2f + i, -Heigth / 2f + j, 0), Quaternion.identity, transform);
+                _cubeMeshes[i * Heigth + j].Initialize();
                 // Each tile gets its own 1/Width by 1/Heigth slice of the texture.
-                _cubeMeshes[i].SetUVs(Width,Heigth, i, j);
+                _cubeMeshes[i * Heigth + j].SetUVs(Width,Heigth, i, j);
             }
         }
     }

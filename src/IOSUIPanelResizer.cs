@@ -26,6 +26,18 @@ public class IOSUIPanelResizer : MonoBehaviour
     Rect lastSafeArea = new Rect(0, 0, 0, 0);
 
     /// <summary>
+    /// Applies the safe area whenever it differs from the last one applied
+    /// </summary>
+    void Update()
+    {
+        Rect safeArea = GetSafeAreaForIOS();
+        if (safeArea != lastSafeArea)
+        {
+            ApplySafeArea(safeArea);
+        }
+    }
+
+    /// <summary>
     /// Returns safe zone of ios
     /// </summary>
     /// <returns></returns>

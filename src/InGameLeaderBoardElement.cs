@@ -62,6 +62,7 @@ public class InGameLeaderboardElement : MonoBehaviour
             return;
         }
 
+        percentage = (int)data.percentage;
         nameText.text = data.name;
         percentageText.text = data.percentage.ToString("F1") + '%';
         colorImage.color = data.color.Color;

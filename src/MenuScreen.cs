@@ -244,7 +244,7 @@ public class MenuScreen : UIScreen
     private int rewCurrentSessionIndex;
 
     /// <summary>
-    /// Uses the same showGaps pacing as interstitials, but with its own counters.
+    /// Paces like interstitials, with its own counters and the rewarded showGaps.
     /// </summary>
     private bool CanShowRewardedAd()
     {
@@ -261,8 +261,8 @@ public class MenuScreen : UIScreen
         {
             rewCurrentSessionIndex++;
             // The index wraps around showGaps so the gaps repeat in order.
-            rewCurrentSessionIndex %= RemoteSettingsUtility.Instance.GeneralConfig.interstitialConfig.showGaps.Length;
-            rewWaitSessionInterval = RemoteSettingsUtility.Instance.GeneralConfig.interstitialConfig.showGaps[rewCurrentSessionIndex] + 1;
+            rewCurrentSessionIndex %= RemoteSettingsUtility.Instance.GeneralConfig.rewardedConfig.showGaps.Length;
+            rewWaitSessionInterval = RemoteSettingsUtility.Instance.GeneralConfig.rewardedConfig.showGaps[rewCurrentSessionIndex] + 1;
             return true;
         }
 

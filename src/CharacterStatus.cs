@@ -1,0 +1,1 @@
+public enum CharacterStatus { Idle, Live, WaitForRespawn, Dead, Kill }

@@ -1,0 +1,1 @@
+public enum SkinCondition { Kill, TotalKill, ComeBackTomorrow, DailyPlay, WatchAd, PlayXTimes, HighScore, StartStronger }

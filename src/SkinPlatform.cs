@@ -1,0 +1,1 @@
+public enum SkinPlatform { Facebook, Twitter, Instagram, Youtube }
