@@ -15,9 +15,9 @@ public static class GameScene
 {
     public static GameObject Root, Prefabs;
     public static FloatingJoystick Joystick;
-    /// <summary>Popup roots, listed by `screen` when open.</summary>
     /// <summary>Names of the canvas roots: `screen` lists the texts and buttons under them.</summary>
     public static readonly HashSet<string> Canvases = new HashSet<string> { "Canvas", "KillCanvas" };
+    /// <summary>Popup roots, listed by `screen` when open; they cover the buttons outside them.</summary>
     public static readonly List<GameObject> Popups = new List<GameObject>();
     /// <summary>Objects that stay active but show only while their animator is in the given state.</summary>
     public static readonly Dictionary<GameObject, KeyValuePair<Animator, string>> Gates = new Dictionary<GameObject, KeyValuePair<Animator, string>>();
@@ -88,9 +88,7 @@ public static class GameScene
         selector.costumeContainer = Obj("costumeContainer", selector.transform).transform;
 
         // UI
-        var canvasGo = new GameObject("Canvas", typeof(RectTransform));
-        canvasGo.transform.SetParent(root, false);
-        ((RectTransform)canvasGo.transform).sizeDelta = new Vector2(1080, 1920);
+        var canvasGo = Rect(root, "Canvas", 1080, 1920).gameObject;
         var ctrl = canvasGo.AddComponent<UIScreenController>();
         ctrl._CanvasScaler = canvasGo.AddComponent<CanvasScaler>();
         var safe = Rect(canvasGo.transform, "SafeArea", 1080, 1920);

@@ -43,6 +43,7 @@ public static class OtherScenes
         }
         root.SetActive(true);
         Engine.Frame();
+        Console.WriteLine("Benchmark03 SpawnType 0 and 1, 3 labels each:");
         foreach (var g in Engine.Roots)
         {
             var tmp = g.GetComponent<TextMeshPro>();

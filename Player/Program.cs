@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
@@ -35,6 +36,14 @@ public static class Program
     public static bool Start(string scene)
     {
         quit = false;
+        if (Engine.Roots.Any())
+        {
+            // A second scene in one process (tests): forget the old objects and the game's static event subscribers.
+            Engine.Reset();
+            foreach (var t in typeof(GameManager).Assembly.GetTypes())
+                foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
+        }
         switch (scene)
         {
             case "game":
@@ -106,21 +115,22 @@ public static class Program
 
     static void Usage(string u) { Console.WriteLine("usage: " + u); }
 
-    /// <summary>A touch lands in a frame: the frame runs first (Start of what just opened), then the press.</summary>
+    /// <summary>A touch is handled within a frame: the press, then the rest of that frame (Start of what
+    /// it opened, deferred Destroy).</summary>
     static void Click(string name, int n)
     {
-        Engine.Frame();
         var b = All<Button>(false).Where(x => x.name == name && x.IsInteractable() && !Behind(x.transform)).Skip(n - 1).FirstOrDefault();
         if (b == null) Console.WriteLine("no button " + name);
         else b.onClick.Invoke();
+        Engine.Frame();
     }
 
     static void Type(string name, string text)
     {
-        Engine.Frame();
-        var f = All<InputField>(false).FirstOrDefault(x => x.name == name);
+        var f = All<InputField>(false).FirstOrDefault(x => x.name == name && !Behind(x.transform));
         if (f == null) Console.WriteLine("no input field " + name);
         else f.text = text;
+        Engine.Frame();
     }
 
     /// <summary>Components of type T on shown objects (or all live objects), in hierarchy order.</summary>
@@ -169,7 +179,8 @@ public static class Program
     static void PrintTree(Transform t, bool inCanvas)
     {
         var g = t.gameObject;
-        if (!g.activeSelf || Hidden(g)) return;
+        // Scaled to nothing (a knocked-out or dead cube with its overhead label) is not seen either.
+        if (!g.activeSelf || Hidden(g) || t.localScale == Vector3.zero) return;
         inCanvas |= GameScene.Canvases.Contains(g.name);
         if (inCanvas && (g.GetComponent<ScoreBoardItem>() != null || g.GetComponent<InGameLeaderboardElement>() != null))
         {
@@ -232,10 +243,31 @@ public static class Program
         }
         if (gm.Characters == null || (type != UIScreenType.Game && type != UIScreenType.Result && type != UIScreenType.Victory)) return;
         var p = gm.PlayerCharacter;
-        Console.WriteLine(string.Format("  Player: {0}, level {1}, {2}, share {3:F1}%, splashes {4}, at ({5:F1}, {6:F1})",
-            p.Name, p.Level, p.Status, p.ProgressPercentage, ScoreManager.LastKillCount, p.transform.position.x, p.transform.position.z));
+        var ui = p.CharacterUiController;
+        var grey = Grayscale.Instance.NormalProfile.colorize.a;
+        Console.WriteLine(string.Format("  Player: {0}, level {1}, {2}, share {3:F1}%, splashes {4}, at ({5:F1}, {6:F1}), skin {7}, overhead \"{8}\" \"{9}\", camera fov {10:0}{11}",
+            p.Name, p.Level, p.Status, p.ProgressPercentage, ScoreManager.LastKillCount, p.transform.position.x, p.transform.position.z,
+            Costume(p), ui.Name.text, ui.Level.text, Camera.main.fieldOfView, grey > 0 ? ", grey " + grey : ""));
         var order = gm.Characters.Where(c => c.Name != null).OrderByDescending(c => c.ProgressPercentage).Take(10)
-            .Select((c, i) => string.Format("{0}. {1} L{2} {3:F1}%", i + 1, c.Name, c.Level, c.ProgressPercentage));
+            .Select((c, i) => string.Format("{0}. {1} ({2}) L{3} {4:F1}%{5}", i + 1, c.Name, c.ColorData.ColorName, c.Level, c.ProgressPercentage, c.Crown.activeSelf ? " crown" : ""));
         Console.WriteLine("  Board: " + string.Join(" | ", order));
+        if (type != UIScreenType.Game) return;
+        var game = UIScreenController.Instance.gameScreen;
+        Console.WriteLine("  Power-ups: " + PowerUpInfo(gm.SpeedBoost, game.SpeedBoostIndicator) + " | " + PowerUpInfo(gm.ColorBomb, game.ColorBombIndicator));
+        var pointers = game.GetComponentsInChildren<MiniMap>()[0].pointerList.GetComponentsInChildren<Image>().Count(i => i.enabled);
+        Console.WriteLine("  Minimap: " + pointers + " pointers");
+    }
+
+    static string Costume(Character c)
+    {
+        foreach (Transform t in c.CostumeContainer) if (t.name.StartsWith("Skin_")) return t.name.Replace("(Clone)", "").Substring(5);
+        return "none";
+    }
+
+    static string PowerUpInfo(PowerUp p, PowerUpIndicator indicator)
+    {
+        if (!p.gameObject.activeInHierarchy) return p.name + " off";
+        if (!p.IsEnabled) return p.name + " relocating";
+        return string.Format("{0} at ({1:F1}, {2:F1}), edge arrow {3}", p.name, p.transform.position.x, p.transform.position.z, indicator.Visible && indicator.GetComponent<RectTransform>().anchorMin.x >= 0 ? "shown" : "hidden");
     }
 }
