@@ -80,13 +80,22 @@ namespace UnityEngine
         // Pairs overlapping at the last Step, in the order they began.
         static List<Pair> touching = new List<Pair>();
 
-        // Enabled colliders on objects active in the hierarchy, with their world shapes.
+        static List<Collider> found = new List<Collider>();
+        static int foundFrame = -1;
+
+        // Enabled colliders on objects active in the hierarchy (gathered once a frame), with their world shapes now.
         static List<Collider> LiveColliders()
         {
+            if (foundFrame != Time.frameCount)
+            {
+                foundFrame = Time.frameCount;
+                found = new List<Collider>();
+                foreach (GameObject root in Engine.Roots)
+                    found.AddRange(root.GetComponentsInChildren<Collider>());
+            }
             var list = new List<Collider>();
-            foreach (GameObject root in Engine.Roots)
-                foreach (Collider c in root.GetComponentsInChildren<Collider>())
-                    if (c.enabled) { c.Refresh(); list.Add(c); }
+            foreach (Collider c in found)
+                if (c != null && c.enabled && c.gameObject.activeInHierarchy) { c.Refresh(); list.Add(c); }
             return list;
         }
 
