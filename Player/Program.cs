@@ -173,6 +173,7 @@ public static class Program
             .Concat(GameScene.Gates.Keys.Where(g => g != null && g.activeInHierarchy && !Hidden(g)).Select(g => g.name)).ToList();
         if (open.Count > 0) Console.WriteLine("  Popups: " + string.Join(", ", open));
         foreach (var l in GUI.Labels) Console.WriteLine("  [gui] " + l);
+        foreach (var s in All<IOSUIPanelResizer>(false)) Console.WriteLine("  Safe area: " + s.panel.name + " anchors " + s.panel.anchorMin + "-" + s.panel.anchorMax);
         if (ui != null) PrintGame(ui.CurrentScreenType);
     }
 
@@ -245,17 +246,22 @@ public static class Program
         var p = gm.PlayerCharacter;
         var ui = p.CharacterUiController;
         var grey = Grayscale.Instance.NormalProfile.colorize.a;
-        Console.WriteLine(string.Format("  Player: {0}, level {1}, {2}, share {3:F1}%, splashes {4}, at ({5:F1}, {6:F1}), skin {7}, overhead \"{8}\" \"{9}\", camera fov {10:0}{11}",
+        Console.WriteLine(string.Format("  Player: {0}, level {1}, {2}, share {3:F1}%, splashes {4}, at ({5:F1}, {6:F1}), skin {7}, overhead \"{8}\" \"{9}\" bar {12:F2}, camera fov {10:0}{11}",
             p.Name, p.Level, p.Status, p.ProgressPercentage, ScoreManager.LastKillCount, p.transform.position.x, p.transform.position.z,
-            Costume(p), ui.Name.text, ui.Level.text, Camera.main.fieldOfView, grey > 0 ? ", grey " + grey : ""));
+            Costume(p), ui.Name.text, ui.Level.text, Camera.main.fieldOfView, grey > 0 ? ", grey " + grey : "", ui.ProgressBar.transform.localScale.x));
         var order = gm.Characters.Where(c => c.Name != null).OrderByDescending(c => c.ProgressPercentage).Take(10)
             .Select((c, i) => string.Format("{0}. {1} ({2}) L{3} {4:F1}%{5}", i + 1, c.Name, c.ColorData.ColorName, c.Level, c.ProgressPercentage, c.Crown.activeSelf ? " crown" : ""));
         Console.WriteLine("  Board: " + string.Join(" | ", order));
         if (type != UIScreenType.Game) return;
+        Console.WriteLine("  Costumes: " + string.Join(" | ", gm.Characters.Where(c => c.Name != null).Select(c => c.Name + " " + Costume(c))));
         var game = UIScreenController.Instance.gameScreen;
         Console.WriteLine("  Power-ups: " + PowerUpInfo(gm.SpeedBoost, game.SpeedBoostIndicator) + " | " + PowerUpInfo(gm.ColorBomb, game.ColorBombIndicator));
-        var pointers = game.GetComponentsInChildren<MiniMap>()[0].pointerList.GetComponentsInChildren<Image>().Count(i => i.enabled);
-        Console.WriteLine("  Minimap: " + pointers + " pointers");
+        var map = game.GetComponentsInChildren<MiniMap>()[0];
+        var images = map.pointerList.GetComponentsInChildren<Image>();
+        var own = gm.ColorStore.Colors.FirstOrDefault(c => c.Color == images[0].color);
+        Console.WriteLine(string.Format("  Minimap: {0} pointers, player's at ({1:F0}, {2:F0}) {3}, texture {4}", images.Count(i => i.enabled),
+            images[0].rectTransform.anchoredPosition.x, images[0].rectTransform.anchoredPosition.y, own != null ? own.ColorName : "-",
+            map.MiniMapRawImage.texture != null ? map.MiniMapRawImage.texture.name : "none"));
     }
 
     static string Costume(Character c)

@@ -47,6 +47,7 @@ public class CaptureScreenshot : MonoBehaviour
         PercentageText.gameObject.SetActive(true);
         StartCoroutine(Capture(null, texture =>
         {
+            texture.name = NameText.text + " " + PercentageText.text;
             ScreenshotWithDataTexture = texture;
             NameText.gameObject.SetActive(false);
             PercentageText.gameObject.SetActive(false);

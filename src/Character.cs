@@ -268,8 +268,8 @@ public class Character : MonoBehaviour
         // localScale has not grown yet.
         sphereCollider.radius = (CharacterVisuals.localScale.x + ratio) * colliderRadiusMultiplier;
 
-        CharacterPainter.PaintSize = GameManager.Instance.GameValues.PaintRadius[level - 1];
         level++;
+        CharacterPainter.PaintSize = GameManager.Instance.GameValues.PaintRadius[level - 1];
         FireOnlevelIncreased();
     }
 

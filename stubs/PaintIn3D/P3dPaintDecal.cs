@@ -18,8 +18,9 @@ namespace PaintIn3D
         public void HandleHit(Vector3 position, Vector3 normal, bool preview, float pressure)
         {
             if (preview) return;
-            // The grid is 1024 cells over ±MapScale*5 world units, so one world unit is 512 / (MapScale*5) cells.
-            var cells = Radius / (GameManager.Instance.MapScale * 5f) * 512f;
+            // The grid is 1024 cells over ±MapScale*5 world units, so one world unit is 512 / (MapScale*5) cells;
+            // the patch size is the brush's diameter (AddPatch fills size/2 each side of the centre).
+            var cells = 2f * Radius / (GameManager.Instance.MapScale * 5f) * 512f;
             GameManager.Instance.MatrixBuilder.AddPatch(new Vector2(position.x, position.z), new Vector2(cells, cells), paintIndex);
         }
     }
