@@ -47,7 +47,7 @@ public class AICharacter : Character
     {
         // Moves toward the parking spot (200, 0.5, 200) at level-1 speed before the base death
         // handling runs.
-        CharacterMovement.Move(new Vector3(200f, 0.5f, 200f), GameManager.Instance.GameValues.CharacterMoveSpeed[0]);
+        CharacterMovement.Move(GameMath.DirectionCalculate(CharacterMovement.Position, new Vector3(200f, 0.5f, 200f)).normalized, GameManager.Instance.GameValues.CharacterMoveSpeed[0]);
         base.Die();
     }
 }

@@ -264,9 +264,9 @@ public class Character : MonoBehaviour
             gameObject.transform.position = new Vector3(transform.position.x, transform.position.y + (ratio / 2), transform.position.z);
         }
 
-        // The radius includes this step's ratio on top of the current scale; while tweening,
-        // localScale has not grown yet.
-        sphereCollider.radius = (CharacterVisuals.localScale.x + ratio) * colliderRadiusMultiplier;
+        // The radius includes this step's ratio on top of the current scale while tweening, since
+        // localScale has not grown yet; instant scaling has already added it.
+        sphereCollider.radius = (CharacterVisuals.localScale.x + (instantScaling ? 0 : ratio)) * colliderRadiusMultiplier;
 
         level++;
         CharacterPainter.PaintSize = GameManager.Instance.GameValues.PaintRadius[level - 1];

@@ -90,7 +90,7 @@ public class FollowingCamera : MonoBehaviour
     {
         isPlaying = true;
         Camera.DOFieldOfView(value, 1).OnComplete(() => isPlaying = false);
-        DeadPlayerDisplayCamera.fieldOfView = Camera.fieldOfView;
+        DeadPlayerDisplayCamera.DOFieldOfView(value, 1);
     }
 
     public void SetFOVImmediate(int value)
@@ -98,6 +98,10 @@ public class FollowingCamera : MonoBehaviour
         // Clearing focus hands the camera back to LateUpdate following.
         isFocus = false;
         StopAllCoroutines();
+        // Running zoom and field of view tweens would overwrite the values set below.
+        Camera.DOKill();
+        DeadPlayerDisplayCamera.DOKill();
+        transform.DOKill();
         Camera.fieldOfView = value;
         DeadPlayerDisplayCamera.fieldOfView = Camera.fieldOfView;
         Camera.transform.rotation = Quaternion.Euler(GameManager.Instance.GameValues.CameraRotation, 0, 0);

@@ -282,7 +282,7 @@ public class GameManager : MonoBehaviour
         }
         else if (OnGameEnded != null || fromPause == true)
         {
-            OnGameEnded();
+            OnGameEnded?.Invoke();
             PlayerCharacter.SetCharacterStatus(CharacterStatus.Idle);
             AIManager.Instance.SetStatusAll(CharacterStatus.Idle);
             // After 1.2 seconds in Idle, every character is switched to Dead.

@@ -50,9 +50,8 @@ public static class GameMath
 	public static float AngleOfPoints(Vector3 v1,Vector3 v2)
 	{
 		Vector3 difVec = new Vector3(v2.x - v1.x,v2.y - v1.y,v2.z - v1.z);
-		// The reference vector's x depends on v1.x, so the result measures against the x axis only
-		// while v1.x + 1 is positive.
-		Vector3 xPerpendicularVec = new Vector3 (v1.x + 1,0,0);
+		// The angle is measured against the x axis.
+		Vector3 xPerpendicularVec = new Vector3 (1,0,0);
 		return Mathf.Acos(VectorDot(difVec,xPerpendicularVec) / (VectorNorm(difVec)*VectorNorm(xPerpendicularVec)))*(180 / Mathf.PI);
 	}
 

@@ -107,8 +107,8 @@ public class GameScreen : UIScreen
     /// </summary>
     void Awake()
     {
-        // Subscribed in Awake with no matching removal shown, so these stay attached for the
-        // lifetime of this object.
+        // Subscribed in Awake and removed in OnDestroy, so these stay attached for the lifetime
+        // of this object.
         GameManager.OnLeaderboardDataUpdated += UpdateInfo;
         GameManager.OnGameReady += ShowInGameUI;
         GameManager.OnGameEnded += HideInGameUI;
@@ -121,6 +121,14 @@ public class GameScreen : UIScreen
         {
             inGameLeaderBoardElements[i] = Instantiate(InGameLeaderBoardElementPrefab, spawnPoints[i]);
         }
+    }
+
+    void OnDestroy()
+    {
+        GameManager.OnLeaderboardDataUpdated -= UpdateInfo;
+        GameManager.OnGameReady -= ShowInGameUI;
+        GameManager.OnGameEnded -= HideInGameUI;
+        GameManager.OnGameRemainingTimeChanged -= UpdateTime;
     }
 
     private void CountDown()

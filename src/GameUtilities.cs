@@ -40,19 +40,20 @@ public class GameUtilities
 	}
 
 	/// <summary>
-	/// Angles are in degrees 0..360. A range of 180 or more is tested as the complement: not inside
-	/// the opposite sector of width 360 - angleRange.
+	/// Angles are in degrees 0..360. A range of more than 180 is tested as the complement: not
+	/// inside the opposite sector of width 360 - angleRange.
 	/// </summary>
 	public static bool IsInAngleRange(int angle,int targetAngle,float angleRange)
 	{
 		int leftPoint = (int)(angle - (angleRange/2));
 		int rightPoint = (int)(angle + (angleRange/2));
 		if (leftPoint<0) {leftPoint = leftPoint + 360;}
-		if (angleRange < 180)
+		if (rightPoint>=360) {rightPoint = rightPoint - 360;}
+		if (angleRange <= 180)
 		{
-			// A left edge wrapped past 0 makes the span wider than the range, so the sector
+			// An edge wrapped past 0 or 360 puts the right edge before the left one, so the sector
 			// crosses 0 and either bound is enough.
-			if (Mathf.Abs(rightPoint-leftPoint)> angleRange)
+			if (rightPoint < leftPoint)
 			{
 				if (targetAngle <= rightPoint||targetAngle >= leftPoint)
 				{

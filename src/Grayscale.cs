@@ -29,9 +29,10 @@ public sealed class Grayscale : MonoBehaviour
     {
 		if(onChange)
 		{
-			// The byte cast truncates each step, so the lerp cannot settle on the target; the
-			// threshold checks below snap it.
-			NormalProfile.colorize.a = (byte)Mathf.Lerp(NormalProfile.colorize.a,value,5*Time.deltaTime);
+			// Each step is rounded toward the target, so it moves at least one unit at any frame
+			// rate; the threshold checks below snap it.
+			float next = Mathf.Lerp(NormalProfile.colorize.a,value,5*Time.deltaTime);
+			NormalProfile.colorize.a = (byte)(value >= 255 ? Mathf.Ceil(next) : next);
 			// Rising to 255 ends at 90 percent of the target; falling to 0 ends once alpha is 0.
 			if (value >=255)
 			{

@@ -42,13 +42,19 @@ public class MenuScreen : UIScreen
     private Vector2 resolution;
 
     /// <summary>
-    /// Setting the interstitial index to -1 makes the next CanShowInterstitialAd call skip that
-    /// round instead of showing an ad.
+    /// Setting the interstitial and rewarded indexes to -1 makes the next CanShowInterstitialAd and
+    /// CanShowRewardedAd calls skip that round instead of showing an ad.
     /// </summary>
     private void Awake()
     {
         SessionCounter.OnSessionCountChanged += HandleSessionChange;
         intCurrentSessionIndex = -1;
+        rewCurrentSessionIndex = -1;
+    }
+
+    private void OnDestroy()
+    {
+        SessionCounter.OnSessionCountChanged -= HandleSessionChange;
     }
 
     /// <summary>

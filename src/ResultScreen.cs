@@ -47,6 +47,7 @@ public class ResultScreen : UIScreen
                 break;
             }
 
+            Items[i].gameObject.SetActive(true);
             Items[i].Position = i + 1;
             Items[i].UserName = item.name;
             Items[i].Percentage = item.percentage;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using DalraVo.TransportLayer;
 using TMPro;
 using UnityEngine;
@@ -110,7 +111,7 @@ public class RewardedSkinPopup : MonoBehaviour
 
         if (!RewardedSkinCountdown.Equals("None"))
         {
-            tempDate = Convert.ToDateTime(RewardedSkinCountdown);
+            tempDate = Convert.ToDateTime(RewardedSkinCountdown, CultureInfo.InvariantCulture);
             CountdownMessage.SetActive(true);
             NoVideoMessage.SetActive(false);
             WatchAdButton.gameObject.SetActive(false);
@@ -187,7 +188,7 @@ public class RewardedSkinPopup : MonoBehaviour
         {
             // When the stored start time plus timeLimit hours has passed, the cooldown is cleared.
             // The popup then shows the no-video state until it is reopened.
-            if (DateTime.Compare(Convert.ToDateTime(RewardedSkinCountdown).AddHours(timeLimit), System.DateTime.UtcNow) > 0)
+            if (DateTime.Compare(Convert.ToDateTime(RewardedSkinCountdown, CultureInfo.InvariantCulture).AddHours(timeLimit), System.DateTime.UtcNow) > 0)
             {
                 // The remaining TimeSpan is shown as a time of day, so it reads correctly only for
                 // spans under 24 hours.
@@ -249,7 +250,7 @@ public class RewardedSkinPopup : MonoBehaviour
     {
         if (RewardedSkinCountdown.Equals("None"))
         {
-            RewardedSkinCountdown = System.DateTime.UtcNow.ToString();
+            RewardedSkinCountdown = System.DateTime.UtcNow.ToString(CultureInfo.InvariantCulture);
         }
         RewardedSkinCounter++;
     }
@@ -279,7 +280,7 @@ public class RewardedSkinPopup : MonoBehaviour
 
         if (!RewardedSkinCountdown.Equals("None"))
         {
-            tempDate = Convert.ToDateTime(RewardedSkinCountdown);
+            tempDate = Convert.ToDateTime(RewardedSkinCountdown, CultureInfo.InvariantCulture);
             CountdownMessage.SetActive(true);
             NoVideoMessage.SetActive(false);
             WatchAdButton.gameObject.SetActive(false);

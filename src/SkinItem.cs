@@ -101,6 +101,7 @@ public class SkinItem : MonoBehaviour
         if (skinSettings.IsConditionSatisfied())
         {
             SetUISelected(selected);
+            return;
         }
         else
         {

@@ -3,6 +3,7 @@ using EasyMobile;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -72,7 +73,7 @@ public class SkinStoreManager : MonoBehaviour {
 
     /// <summary>
     /// Written with DateTime.ToString() and read back with Convert.ToDateTime, both using the
-    /// current culture; "None" means no play has been recorded yet.
+    /// invariant culture; "None" means no play has been recorded yet.
     /// </summary>
     public static string LastDailyPlayDate {
         get { return PlayerPrefs.GetString("LastDailyPlayDate", "None"); }
@@ -172,15 +173,15 @@ public class SkinStoreManager : MonoBehaviour {
     public void DailyPlayCalculation() {
         // The first call stamps today's date, so no day is added on the very first play.
         if (LastDailyPlayDate == "None") {
-            LastDailyPlayDate = DateTime.UtcNow.ToString();
+            LastDailyPlayDate = DateTime.UtcNow.ToString(CultureInfo.InvariantCulture);
         }
 
         // Compares UTC calendar dates, so the count grows at most once per day; any later date
         // adds one, whatever the gap.
-        if (DateTime.UtcNow.Date > Convert.ToDateTime(LastDailyPlayDate).Date) {
+        if (DateTime.UtcNow.Date > Convert.ToDateTime(LastDailyPlayDate, CultureInfo.InvariantCulture).Date) {
 
             ConsecutiveDailyPlay++;
-            LastDailyPlayDate = DateTime.UtcNow.ToString();
+            LastDailyPlayDate = DateTime.UtcNow.ToString(CultureInfo.InvariantCulture);
 
             // A new day can satisfy DailyPlay conditions, so locked skins are checked again.
             foreach (SkinItem skin in SkinStoreManager.Instance.Skins) {

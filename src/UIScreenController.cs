@@ -35,13 +35,20 @@ public class UIScreenController : MonoBehaviour
         else if (instance != this)
         {
             // Only a duplicate instance is destroyed; the code after this still runs for it and
-            // subscribes it to the GameManager events.
+            // subscribes it to the GameManager events until OnDestroy removes them.
             Destroy(gameObject);
         }
 
         GameManager.OnGameStarted += OpenGameScreen;
         GameManager.OnGameEnded += ReplaceGameWithResult;
         GameManager.OnVictory += OpenVictoryScreen;
+    }
+
+    private void OnDestroy()
+    {
+        GameManager.OnGameStarted -= OpenGameScreen;
+        GameManager.OnGameEnded -= ReplaceGameWithResult;
+        GameManager.OnVictory -= OpenVictoryScreen;
     }
 
     private void Start()

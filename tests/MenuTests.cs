@@ -88,7 +88,7 @@ public class MenuTests
         typeof(PlayGamesPlatform).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         try
         {
-            Start(duration: 6);
+            Start(duration: 10);
             string s = Harness.Do("click m_SettingsButton;screen;click vibration;screen");
             Assert.Contains("[button] vibration <vibrationON>", s);
             Assert.Contains("[button] vibration <vibrationOFF>", s);
@@ -100,7 +100,7 @@ public class MenuTests
             Assert.Contains("Popups: SettingsPopUp", s);
             Assert.DoesNotContain("Popups:", Harness.Do("wait 1;screen"));
             // Signed in, a round's best score reaches the leaderboard that Rankings shows.
-            Round("WatchButton", "stick 1 0.3");
+            Round(during: "stick 1 0.3");
             int best = (int)ScoreManager.HighScore;
             Assert.True(best >= 1);
             s = Harness.Do("click m_SettingsButton;click rankings");
@@ -120,10 +120,12 @@ public class MenuTests
     public void J17_StartStrongerOnRewardStartsAtLevel4AndCountsForItsSkin()
     {
         Start(duration: 2);
+        Round();
         string s = Harness.Do("click m_StartGameButton;screen;click WatchButton;wait 4");
         Assert.Contains("Popups: StartStrongerPopup", s);
         Assert.Contains("StartStronger REWARD", s);
         Assert.Equal(4, Player.Level);
+        Assert.Equal(Player.CharacterVisuals.localScale.x * 0.5405405f, Player.sphereCollider.radius, 4);
         Assert.Equal(1, StartStrongerController.StartStrongerCount);
         s = Harness.Do("wait 2;click ContinueButton;screen");
         Assert.Contains("Unlocked: Knight", s);
@@ -134,7 +136,9 @@ public class MenuTests
     [InlineData(false)]
     public void StartStronger_DeclinedOrNoVideoStartsAPlainRound(bool ads)
     {
-        Start(ads: ads, duration: 30);
+        Start(ads: ads, duration: 2);
+        Round();
+        Config.gameConfig.gameDuration = 30;
         string s = Harness.Do(ads ? "click m_StartGameButton;click NoThanksButton;wait 4" : "click m_StartGameButton;wait 4");
         Assert.Equal(ads, s.Contains("Popup_StartStronger"));
         Assert.Equal(UIScreenType.Game, UIScreenController.Instance.CurrentScreenType);
@@ -149,14 +153,14 @@ public class MenuTests
         Config.rewardedConfig.showGaps = new[] { 0, 1 };
         Config.interstitialConfig.showGaps = new[] { 3 };
         var offered = Enumerable.Range(0, 5).Select(i => Round().Contains("Popup_StartStronger"));
-        Assert.Equal(new[] { true, false, true, true, false }, offered);
+        Assert.Equal(new[] { false, true, false, true, true }, offered);
     }
 
     [Fact]
     public void J19_AdsAndPromptsAfterRounds()
     {
-        Start(duration: 6);
-        string s = Round("WatchButton", "stick 1 0.3");
+        Start(duration: 10);
+        string s = Round(during: "stick 1 0.3");
         Assert.Contains("Ads: banner " + AdUtility.BannerdUnitId, s);
         Assert.Contains("Notifications: permission granted", s);
         Assert.DoesNotContain("interstitial " + AdUtility.InterstitalAdUnitId + " SHOWN", s);

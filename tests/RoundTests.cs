@@ -55,6 +55,14 @@ public class RoundTests
         Harness.Do("wait 2");
         Assert.Equal(9 + P.Level * 4, Camera.main.fieldOfView);
         Assert.All(GM.Characters, c => Assert.Equal(CharacterStatus.Dead, c.Status));
+
+        // Continue while the zoom still runs: the camera goes back to the start view and stays.
+        Harness.Do("click ContinueButton;click m_StartGameButton;wait 4");
+        Splash(P, 20);
+        while (UIScreenController.Instance.CurrentScreenType != UIScreenType.Victory) Harness.Do("wait 0.1");
+        Harness.Do("click ContinueButton;wait 2");
+        Assert.Equal(GM.GetFieldOfViewforLevel(0), Camera.main.fieldOfView);
+        Assert.Equal(GM.GameValues.CameraRotation, Camera.main.transform.eulerAngles.x, 3);
     }
 
     [Fact]
@@ -89,6 +97,7 @@ public class RoundTests
         s = Harness.Do("wait 1.5;screen");
         Assert.Equal(1.3f, P.CharacterVisuals.localScale.x, 3);
         Assert.Equal(44, Camera.main.fieldOfView);
+        Assert.Equal(44, FollowingCamera.Instance.DeadPlayerDisplayCamera.fieldOfView);
         Assert.Contains("atNextLevelText: 6%", s);
         Assert.True(P.CharacterUiController.ProgressPieces[0].gameObject.activeSelf);
     }

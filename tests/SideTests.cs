@@ -28,7 +28,7 @@ public class SideTests
         Assert.DoesNotContain("SkinsPopUp", closed);
 
         RemoteSettingsUtility.Instance.GeneralConfig.gameConfig.gameDuration = 3;
-        string result = Harness.Do("type m_PlayerName AVeryLongPlayerNameThatOverflows;click m_StartGameButton;click NoThanksButton;wait 12;screen");
+        string result = Harness.Do("type m_PlayerName AVeryLongPlayerNameThatOverflows;click m_StartGameButton;wait 12;screen");
         Assert.Contains("Screen: Result", result);
         var rows = result.Split('\n').Where(l => l.TrimStart().StartsWith("Item")).ToList();
         Assert.Equal(10, rows.Count);

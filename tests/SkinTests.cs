@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -13,7 +14,7 @@ public class SkinTests
 
     static string Ago(double hours)
     {
-        return DateTime.UtcNow.AddHours(-hours).ToString();
+        return DateTime.UtcNow.AddHours(-hours).ToString(CultureInfo.InvariantCulture);
     }
 
     static void ShortRound(float seconds)
@@ -39,7 +40,7 @@ public class SkinTests
 
         Harness.Do("click ActionButton 9;click CloseButton");
         Assert.Contains("skin Party", Harness.Do("screen"));
-        string round = Harness.Do("click m_StartGameButton;click NoThanksButton;wait 4;screen");
+        string round = Harness.Do("click m_StartGameButton;wait 4;screen");
         Assert.Contains("Player: Game, level 1, Live", round);
         Assert.Contains(", skin Party,", round);
         string[] worn = Regex.Match(round, "Costumes: (.*)").Groups[1].Value.Split('|').Skip(1)
@@ -120,9 +121,24 @@ public class SkinTests
         Assert.Contains("skin Pirate", s);
         Assert.True(Skin("Chef").Opened && Skin("Pirate").Opened);
 
+        // Today's stamp is still today after the device's language changes.
+        var culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            Harness.Start();
+            CultureInfo.CurrentCulture = new CultureInfo("en-GB");
+            Harness.Start(prefs: "LastDailyPlayDate=" + SkinStoreManager.LastDailyPlayDate);
+            Assert.Equal(1, SkinStoreManager.ConsecutiveDailyPlay);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+
         Harness.Start(prefs: "TotalPlayCount=2;HighestKillCount=1");
         ShortRound(1);
-        s = Harness.Do("click m_StartGameButton;click NoThanksButton;wait 8;screen");
+        s = Harness.Do("click m_StartGameButton;wait 8;screen");
         Assert.Contains("Screen: Result", s);
         Assert.True(Skin("Cowboy").Opened);
         Assert.False(Skin("Ninja").Opened);
@@ -138,7 +154,7 @@ public class SkinTests
     {
         Harness.Start(prefs: "PlayerName=Ada");
         ShortRound(2);
-        Harness.Do("click m_StartGameButton;click NoThanksButton;wait 3.5");
+        Harness.Do("click m_StartGameButton;wait 3.5");
         GameManager.Instance.PlayerCharacter.CharacterPainter.PaintAtPoint(Vector3.zero, 30);
         string s = Harness.Do("wait 5;screen");
         Assert.Contains("Screen: Victory", s);

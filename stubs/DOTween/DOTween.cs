@@ -139,6 +139,13 @@ namespace DG.Tweening
             => To(() => getter().a, a => { Color c = getter(); c.a = a; setter(c); }, endValue, duration);
 
         public static Sequence Sequence() => Add(new Sequence());
+
+        internal static int Kill(object target)
+        {
+            int n = 0;
+            foreach (Tween t in tweens) if (!t.killed && ReferenceEquals(t.target, target)) { t.killed = true; n++; }
+            return n;
+        }
     }
 
     public static class TweenSettingsExtensions

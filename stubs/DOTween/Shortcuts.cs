@@ -28,6 +28,9 @@ namespace DG.Tweening
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
             => DOTween.To(() => target.localPosition.x, x => { Vector3 p = target.localPosition; p.x = x; target.localPosition = p; }, endValue, duration).SetTarget(target);
 
+        // Kills the tweens made on this target, without completing them; returns how many.
+        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target);
+
         public static Tweener DOFieldOfView(this Camera target, float endValue, float duration)
             => DOTween.To(() => target.fieldOfView, x => target.fieldOfView = x, endValue, duration).SetTarget(target);
 
