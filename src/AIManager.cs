@@ -157,9 +157,10 @@ public class AIManager : Pool<AICharacter>
         character.gameObject.SetActive(true);
         // The index is the character's place in the pool plus one, so it is unique on the field and
         // never equals 0, which marks the player.
+        int index = aiCharacters.IndexOf(character) + 1;
         // The colour steps past the player's selected colour, wrapping around the colour list.
         // There is a 10% chance (1 to 10 of 1 to 100) of starting at level 4, otherwise level 1.
-        character.Spawn(aiCharacters.IndexOf(character) + 1, GameManager.Instance.GameValues.names[Random.Range(0, GameManager.Instance.GameValues.names.Length)], pos, GameManager.Instance.ColorStore.Colors[(GameManager.Instance.ColorStore.GetSelectedColor().Index + aiCharacters.IndexOf(character) + 1) % GameManager.Instance.ColorStore.Colors.Length], GameManager.Instance.SkinStore.GetRandomSkin().SkinData, Random.Range(1, 101) <= 10 ? 4 : 1);
+        character.Spawn(index, GameManager.Instance.GameValues.names[Random.Range(0, GameManager.Instance.GameValues.names.Length)], pos, GameManager.Instance.ColorStore.Colors[(GameManager.Instance.ColorStore.GetSelectedColor().Index + index) % GameManager.Instance.ColorStore.Colors.Length], GameManager.Instance.SkinStore.GetRandomSkin().SkinData, Random.Range(1, 101) <= 10 ? 4 : 1);
         aiOnField.Add(character);
         GameManager.Instance.PlayerCount++;
     }
