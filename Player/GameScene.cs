@@ -60,8 +60,8 @@ public static class GameScene
         var player = Cube<PlayerCharacter>(root, "Player");
         player.transform.position = new Vector3(0, 0.5f, 0);
         gm.PlayerCharacter = player;
-        gm.SpeedBoost = MakePowerUp(root, "SpeedBoost");
-        gm.ColorBomb = MakePowerUp(root, "ColorBomb");
+        gm.SpeedBoost = MakePowerUp(root, GameTags.SpeedBoostTag);
+        gm.ColorBomb = MakePowerUp(root, GameTags.ColorBombTag);
         Walls(root);
 
         // Cameras: the main one follows the player; the UI camera shows the menu's preview cube.

@@ -411,11 +411,11 @@ public class Character : MonoBehaviour
             }
             else if (collider.gameObject.layer == GameLayers.PowerUp.Value)
             {
-                if (collider.CompareTag("SpeedBoost"))
+                if (collider.CompareTag(GameTags.SpeedBoostTag))
                 {
                     boostEnd = Time.time + GameManager.Instance.GameValues.SpeedBoostDuration;
                 }
-                else if (collider.CompareTag("ColorBomb"))
+                else if (collider.CompareTag(GameTags.ColorBombTag))
                 {
                     int i = GameManager.Instance.GameValues.SplashRadius.Length - 1;
                     CharacterPainter.PaintAtPoint(CharacterMovement.Position, GameManager.Instance.GameValues.SplashRadius[i]);

@@ -164,26 +164,26 @@ public class CharacterMovement : MonoBehaviour
 
         if (coll.layer == GameLayers.Wall.Value)
         {
-            if (coll.CompareTag("leftwall"))
+            if (coll.CompareTag(GameTags.LeftWallTag))
             {
                 left = true;
                 // The count is what detects corners: two walls touched at once make it 2 or more.
                 collideCount++;
             }
 
-            if (coll.CompareTag("rightwall"))
+            if (coll.CompareTag(GameTags.RightWallTag))
             {
                 right = true;
                 collideCount++;
             }
 
-            if (coll.CompareTag("topwall"))
+            if (coll.CompareTag(GameTags.TopWallTag))
             {
                 top = true;
                 collideCount++;
             }
 
-            if (coll.CompareTag("bottomwall"))
+            if (coll.CompareTag(GameTags.BottomWallTag))
             {
                 bottom = true;
                 collideCount++;
@@ -197,25 +197,25 @@ public class CharacterMovement : MonoBehaviour
 
         if (coll.layer == GameLayers.Wall.Value)
         {
-            if (coll.CompareTag("leftwall"))
+            if (coll.CompareTag(GameTags.LeftWallTag))
             {
                 left = false;
                 collideCount--;
             }
 
-            if (coll.CompareTag("rightwall"))
+            if (coll.CompareTag(GameTags.RightWallTag))
             {
                 right = false;
                 collideCount--;
             }
 
-            if (coll.CompareTag("topwall"))
+            if (coll.CompareTag(GameTags.TopWallTag))
             {
                 top = false;
                 collideCount--;
             }
 
-            if (coll.CompareTag("bottomwall"))
+            if (coll.CompareTag(GameTags.BottomWallTag))
             {
                 bottom = false;
                 collideCount--;

@@ -182,7 +182,7 @@ public class MenuScreen : UIScreen
         {
             playedGameCount = DataManager.TotalPlayCount;
             // Only after returning from another screen, so the first menu shown has no popups.
-            if (UIScreenController.Instance.PreviousScreenType != 0)
+            if (UIScreenController.Instance.PreviousScreenType != UIScreenType.None)
             {
                 if (DataManager.RateShowed == false && SessionCounter.SessionCount >= 3)
                 {

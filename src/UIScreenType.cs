@@ -1,4 +1,4 @@
 /// <summary>
-/// None comes first, so a PreviousScreenType other than 0 means the player came from another screen.
+/// None comes first: it is PreviousScreenType until the player has come from another screen.
 /// </summary>
 public enum UIScreenType { None, Menu, Game, Result, Victory, Skin, Congrats }
