@@ -442,7 +442,7 @@ public class Character : MonoBehaviour
         }
         else
         {
-            CubeMesh.SetUVs(4, 4, 2, Mathf.FloorToInt(2));
+            CubeMesh.SetUVs(4, 4, 2, 2);
         }
 
         if (ParticleSystemRenderer == null)

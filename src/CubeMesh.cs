@@ -100,11 +100,8 @@ public class CubeMesh : MonoBehaviour
     /// </summary>
     public void SetUVs(int width, int heigth, int x, int y) {
         Mesh mesh = this._meshFilter.sharedMesh;
-        int textureWidth = width;
-        int textureHeight = heigth;
-
-        float spriteWidth = 1f / textureWidth;
-        float spriteHeight = 1f / textureHeight;
+        float spriteWidth = 1f / width;
+        float spriteHeight = 1f / heigth;
         var coordinates = new Vector2[]
         {
             new Vector2(x * spriteWidth, (y + 1)*spriteHeight),

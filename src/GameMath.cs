@@ -18,10 +18,7 @@ public static class GameMath
 	/// </summary>
 	public static Vector3 DirectionCalculate(Vector3 v1, Vector3 v2)
 	{
-		Vector3 v = Vector3.zero;
-		Vector3 v1Temp = v1;
-		Vector3 v2Temp = v2;
-		v = new Vector3(v1Temp.x - v2Temp.x, v1Temp.y - v2Temp.y, v1Temp.z - v2Temp.z);
+		Vector3 v = new Vector3(v1.x - v2.x, v1.y - v2.y, v1.z - v2.z);
 		return -(v);
 	}
 

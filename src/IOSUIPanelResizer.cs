@@ -49,8 +49,7 @@ public class IOSUIPanelResizer : MonoBehaviour
         float safeAreaY = 0;
         float safeAreaWidth = Screen.width;
         float safeAreaHeight = Screen.height;
-        Rect safeArea = new Rect(safeAreaX, safeAreaY, safeAreaWidth, safeAreaHeight);
-        return safeArea;
+        return new Rect(safeAreaX, safeAreaY, safeAreaWidth, safeAreaHeight);
     }
 
     /// <summary>

@@ -50,8 +50,7 @@ public class PowerUp : MonoBehaviour
 
 		// Integer division: an odd size such as 25 gives 12, not 12.5.
 		float scale = GameManager.Instance.GameValues.CurrentAreaSize/2;
-		Vector3 tempPos = new Vector3(Random.Range(-scale,scale),.5f,Random.Range(-scale,scale));
-		transform.position =tempPos;
+		transform.position = new Vector3(Random.Range(-scale,scale),.5f,Random.Range(-scale,scale));
 		_relocating = false;
 		// Only after the move is the power-up reported as enabled.
 		_isEnabled = true;

@@ -193,9 +193,7 @@ public class SkinItem : MonoBehaviour
 
     private void OpenPlatform()
     {
-        var platform = skinSettings.SkinPlatform;
-
-        switch (platform)
+        switch (skinSettings.SkinPlatform)
         {
             case SkinPlatform.Facebook:
                 // The item passes itself to the page opener.

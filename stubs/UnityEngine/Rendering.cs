@@ -117,8 +117,7 @@ namespace UnityEngine
 
         internal override Object CloneAsset()
         {
-            var m = new Material(this) { name = name + "(Clone)" };
-            return m;
+            return new Material(this) { name = name + "(Clone)" };
         }
     }
 
