@@ -118,19 +118,19 @@ public class AIManager : Pool<AICharacter>
 
         while (spawnCount > 0)
         {
-            int tr = 0;
+            int tries = 0;
             Vector3 tempPos;
             bool isInside;
             // isInside is always false here, so this loop runs exactly once.
             do
             {
-                tr++;
+                tries++;
                 // Spawn points are uniform in a square of side AiAreaSize centred on the origin,
                 // e.g. size 20 gives x and z in [-10, 10].
                 float halfArea = GameManager.Instance.GameValues.AiAreaSize / 2;
                 tempPos = new Vector3(UnityEngine.Random.Range(-halfArea, halfArea), 0.5f, UnityEngine.Random.Range(-halfArea, halfArea));
                 isInside = false;
-            } while (tr < 10 && isInside);
+            } while (tries < 10 && isInside);
 
             if (isInside == false)
             {

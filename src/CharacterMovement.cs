@@ -40,7 +40,7 @@ public class CharacterMovement : MonoBehaviour
         collideCount = 0;
     }
 
-    Vector3 tempPos = Vector3.zero;
+    Vector3 cornerEscapeTarget = Vector3.zero;
     public void Move(Vector3 moveDirection, float speed)
     {
         if (moveDirection != Vector3.zero)
@@ -118,10 +118,10 @@ public class CharacterMovement : MonoBehaviour
             // head there, until 1.5 s after they leave the corner.
             if (owner.Index != 0 && collideCount >= 2)
             {
-                if (tempPos == Vector3.zero)
+                if (cornerEscapeTarget == Vector3.zero)
                 {
                     // A Vector2 is assigned, so its y becomes the target's z below.
-                    tempPos = UnityEngine.Random.insideUnitCircle * UnityEngine.Random.Range(2f, 4f);
+                    cornerEscapeTarget = UnityEngine.Random.insideUnitCircle * UnityEngine.Random.Range(2f, 4f);
                     timer = Time.time;
                 }
             }
@@ -129,13 +129,13 @@ public class CharacterMovement : MonoBehaviour
             {
                 if (Time.time - timer > 1.5f)
                 {
-                    tempPos = Vector3.zero;
+                    cornerEscapeTarget = Vector3.zero;
                 }
             }
 
-            if (tempPos != Vector3.zero)
+            if (cornerEscapeTarget != Vector3.zero)
             {
-                dir = GameMath.DirectionCalculate(transform.localPosition, new Vector3(tempPos.x, transform.localPosition.y, tempPos.y)).normalized;
+                dir = GameMath.DirectionCalculate(transform.localPosition, new Vector3(cornerEscapeTarget.x, transform.localPosition.y, cornerEscapeTarget.y)).normalized;
             }
 
             // Dead characters do not move; characters waiting to respawn still move.

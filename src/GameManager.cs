@@ -258,9 +258,9 @@ public class GameManager : MonoBehaviour
                 AnalyticUtility.SendEvent("GD_Player_GameResult_KillCount", ScoreManager.LastKillCount);
                 AnalyticUtility.LogGD_PlayerEvent("GameResult", "KillCount", ScoreManager.LastKillCount);
                 // Truncates to one decimal, for example 37.86 becomes 37.8.
-                float n = (int)(ScoreManager.LastScore * 10f) / 10f;
-                AnalyticUtility.SendEvent("GD_Player_GameResult_Score", n);
-                AnalyticUtility.LogGD_PlayerEvent("GameResult", "Score", n);
+                float truncatedScore = (int)(ScoreManager.LastScore * 10f) / 10f;
+                AnalyticUtility.SendEvent("GD_Player_GameResult_Score", truncatedScore);
+                AnalyticUtility.LogGD_PlayerEvent("GameResult", "Score", truncatedScore);
 
                 break;
             }

@@ -48,8 +48,8 @@ public static class GameMath
 	{
 		Vector3 difVec = new Vector3(v2.x - v1.x,v2.y - v1.y,v2.z - v1.z);
 		// The angle is measured against the x axis.
-		Vector3 xPerpendicularVec = new Vector3 (1,0,0);
-		return Mathf.Acos(VectorDot(difVec,xPerpendicularVec) / (VectorNorm(difVec)*VectorNorm(xPerpendicularVec)))*(180 / Mathf.PI);
+		Vector3 xAxis = new Vector3 (1,0,0);
+		return Mathf.Acos(VectorDot(difVec,xAxis) / (VectorNorm(difVec)*VectorNorm(xAxis)))*(180 / Mathf.PI);
 	}
 
 	public static float AngleOfPoints(Vector2 v1,Vector2 v2)

@@ -87,17 +87,17 @@ public class GameUtilities
 	/// </summary>
 	public static Vector2 ClosestPointofRect(Vector2 point,Rect rect)
 	{
-		float xN = MinXDistance(point,rect);
-		float xY = MinYDistance(point,rect);
-		if (Mathf.Abs(xN)>Mathf.Abs(xY))
+		float xOffset = MinXDistance(point,rect);
+		float yOffset = MinYDistance(point,rect);
+		if (Mathf.Abs(xOffset)>Mathf.Abs(yOffset))
 		{
-			xN = 0;
+			xOffset = 0;
 		}
 		else
 		{
-			xY = 0;
+			yOffset = 0;
 		}		
-		return new Vector2(point.x+xN,point.y+xY);
+		return new Vector2(point.x+xOffset,point.y+yOffset);
 	}
 
 	private static float MinXDistance(Vector2 point,Rect rect)

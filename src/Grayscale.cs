@@ -16,7 +16,7 @@ public sealed class Grayscale : MonoBehaviour
     }
 
 	bool onChange = false;
-	float value;
+	float targetAlpha;
 
 	void Awake ()
 	{
@@ -31,23 +31,23 @@ public sealed class Grayscale : MonoBehaviour
 		{
 			// Each step is rounded toward the target, so it moves at least one unit at any frame
 			// rate; the threshold checks below snap it.
-			float next = Mathf.Lerp(NormalProfile.colorize.a,value,5*Time.deltaTime);
-			NormalProfile.colorize.a = (byte)(value >= 255 ? Mathf.Ceil(next) : next);
+			float next = Mathf.Lerp(NormalProfile.colorize.a,targetAlpha,5*Time.deltaTime);
+			NormalProfile.colorize.a = (byte)(targetAlpha >= 255 ? Mathf.Ceil(next) : next);
 			// Rising to 255 ends at 90 percent of the target; falling to 0 ends once alpha is 0.
-			if (value >=255)
+			if (targetAlpha >=255)
 			{
-				if (NormalProfile.colorize.a >= value*.9f)
+				if (NormalProfile.colorize.a >= targetAlpha*.9f)
 				{
 					onChange =false;
-					NormalProfile.colorize.a = (byte)value;
+					NormalProfile.colorize.a = (byte)targetAlpha;
 				}
 			}
 			else
 			{
-				if (NormalProfile.colorize.a <= value*.1f)
+				if (NormalProfile.colorize.a <= targetAlpha*.1f)
 				{
 					onChange =false;
-					NormalProfile.colorize.a = (byte)value;
+					NormalProfile.colorize.a = (byte)targetAlpha;
 				}
 			}
 		}
@@ -61,11 +61,11 @@ public sealed class Grayscale : MonoBehaviour
 	{
 		if (turnOn)
 		{
-			value = 0;
+			targetAlpha = 0;
 		}
 		else
 		{
-			value = 255;
+			targetAlpha = 255;
 		}
 		onChange = true;
 	}

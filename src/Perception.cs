@@ -26,7 +26,7 @@ public class Perception : MonoBehaviour
 	private Vector3 runAwayFromBorder;
 	private Vector3 runPos;
 	private float runFromCharacterTill;
-	private float timeValue;
+	private float lastTargetRollTime;
 
 	void Awake()
 	{
@@ -166,7 +166,7 @@ public class Perception : MonoBehaviour
 		if (_targetCharacter == null || (enemy.Index != _targetCharacter.Index))
 		{
 			// Rerolls at most once a second so the target does not flicker between candidates.
-			if (Time.time - timeValue > 1)
+			if (Time.time - lastTargetRollTime > 1)
 			{
 				if (Random.Range(0,1f) <= GameManager.Instance.GameValues.TargetAsEnemyChance)
 				{
@@ -176,7 +176,7 @@ public class Perception : MonoBehaviour
 				{
 					_targetCharacter = null;
 				}
-				timeValue = Time.time;
+				lastTargetRollTime = Time.time;
 			}	
 		}
 	}

@@ -26,7 +26,7 @@ public class RewardedSkinPopup : MonoBehaviour
     string skinName;
     int skinLimit;
     double timeLimit;
-    DateTime tempDate;
+    DateTime countdownStartDate;
 
     public Animator Animator;
 
@@ -111,7 +111,7 @@ public class RewardedSkinPopup : MonoBehaviour
 
         if (!RewardedSkinCountdown.Equals("None"))
         {
-            tempDate = Convert.ToDateTime(RewardedSkinCountdown, CultureInfo.InvariantCulture);
+            countdownStartDate = Convert.ToDateTime(RewardedSkinCountdown, CultureInfo.InvariantCulture);
             CountdownMessage.SetActive(true);
             NoVideoMessage.SetActive(false);
             WatchAdButton.gameObject.SetActive(false);
@@ -192,7 +192,7 @@ public class RewardedSkinPopup : MonoBehaviour
             {
                 // The remaining TimeSpan is shown as a time of day, so it reads correctly only for
                 // spans under 24 hours.
-                Countdown.text = new DateTime((tempDate.AddHours(timeLimit) - System.DateTime.UtcNow).Ticks).ToString("HH:mm:ss");
+                Countdown.text = new DateTime((countdownStartDate.AddHours(timeLimit) - System.DateTime.UtcNow).Ticks).ToString("HH:mm:ss");
             }
             else
             {
@@ -280,7 +280,7 @@ public class RewardedSkinPopup : MonoBehaviour
 
         if (!RewardedSkinCountdown.Equals("None"))
         {
-            tempDate = Convert.ToDateTime(RewardedSkinCountdown, CultureInfo.InvariantCulture);
+            countdownStartDate = Convert.ToDateTime(RewardedSkinCountdown, CultureInfo.InvariantCulture);
             CountdownMessage.SetActive(true);
             NoVideoMessage.SetActive(false);
             WatchAdButton.gameObject.SetActive(false);

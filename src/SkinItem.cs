@@ -64,11 +64,11 @@ public class SkinItem : MonoBehaviour
         {
             index = i;
             skinSettings = skin;
-            Transform obj = Instantiate(skin.SkinData.UIPrefab, SkinContainer.transform.position, Quaternion.identity, SkinContainer.transform);
+            Transform preview = Instantiate(skin.SkinData.UIPrefab, SkinContainer.transform.position, Quaternion.identity, SkinContainer.transform);
             // The UI prefab is scaled by 150 and moved to y = -250 inside the container to fit the
             // card.
-            obj.localScale = new Vector3(150, 150, 150);
-            obj.transform.localPosition = new Vector3(obj.transform.localPosition.x, -250, obj.transform.localPosition.z);
+            preview.localScale = new Vector3(150, 150, 150);
+            preview.transform.localPosition = new Vector3(preview.transform.localPosition.x, -250, preview.transform.localPosition.z);
 
             CheckConditionAndUpdateUI(selected);
         }

@@ -47,13 +47,13 @@ public class SkinSelector : MonoBehaviour
 		}
 		if (skin != null)
 		{
-			var temp = Vector3.zero;
+			var position = Vector3.zero;
 			// The costume is placed at the container origin, then lowered to y = -135 after
 			// scaling.
-			var costume = Instantiate(skin.SkinData.SkinPrefab, temp, Quaternion.identity, costumeContainer);
+			var costume = Instantiate(skin.SkinData.SkinPrefab, position, Quaternion.identity, costumeContainer);
 			costume.localScale = new Vector3(150, 150, 150);
-			temp.y = -135;
-			costume.localPosition = temp;
+			position.y = -135;
+			costume.localPosition = position;
 			costume.localRotation = Quaternion.identity;
 			_costume = costume.gameObject;
 		}

@@ -27,7 +27,7 @@ namespace UnityEngine
         // World shape, set by Refresh: a sphere (centre, radius) or an axis-aligned box (min, max).
         internal bool sphere;
         internal Vector3 centre, min, max;
-        internal float radius0;
+        internal float worldRadius;
 
         internal abstract void Refresh();
 
@@ -47,7 +47,7 @@ namespace UnityEngine
             Vector3 s = transform.lossyScale;
             sphere = true;
             centre = WorldCentre(center);
-            radius0 = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+            worldRadius = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
         }
     }
 
@@ -110,9 +110,9 @@ namespace UnityEngine
 
         static bool Overlap(Collider a, Collider b)
         {
-            if (a.sphere && b.sphere) return (a.centre - b.centre).sqrMagnitude < (a.radius0 + b.radius0) * (a.radius0 + b.radius0);
-            if (a.sphere) return SphereBox(a.centre, a.radius0, b.min, b.max);
-            if (b.sphere) return SphereBox(b.centre, b.radius0, a.min, a.max);
+            if (a.sphere && b.sphere) return (a.centre - b.centre).sqrMagnitude < (a.worldRadius + b.worldRadius) * (a.worldRadius + b.worldRadius);
+            if (a.sphere) return SphereBox(a.centre, a.worldRadius, b.min, b.max);
+            if (b.sphere) return SphereBox(b.centre, b.worldRadius, a.min, a.max);
             return a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y && a.min.z < b.max.z && b.min.z < a.max.z;
         }
 
@@ -173,7 +173,7 @@ namespace UnityEngine
                 if (n >= results.Length) break;
                 if (((1 << c.gameObject.layer) & layerMask) == 0) continue;
                 bool hit = c.sphere
-                    ? (c.centre - position).sqrMagnitude < (c.radius0 + radius) * (c.radius0 + radius)
+                    ? (c.centre - position).sqrMagnitude < (c.worldRadius + radius) * (c.worldRadius + radius)
                     : SphereBox(position, radius, c.min, c.max);
                 if (hit) results[n++] = c;
             }
