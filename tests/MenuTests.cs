@@ -38,7 +38,7 @@ public class MenuTests
     static PlayerCharacter Player => GameManager.Instance.PlayerCharacter;
 
     [Fact]
-    public void J1_StartOpensTheMenuWithNameBestScoreAndPreview()
+    public void StartOpensTheMenuWithNameBestScoreAndPreview()
     {
         string woke = Start("PlayerName=Ada;HighScore=42.5;SelectedColor=3;SelectedSkinIndex=7;SkinOpenedKnight=1");
         Assert.Contains("AppTracking: initialized", woke);
@@ -54,7 +54,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J9_TypedNameIsKeptAndUsedInTheRound()
+    public void TypedNameIsKeptAndUsedInTheRound()
     {
         Start(ads: false, duration: 30);
         Harness.Do("type m_PlayerName Zed");
@@ -65,7 +65,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J10_ColoursCycleWrapAreKeptAndPaintedWithOpponentsTakingTheNext()
+    public void ColoursCycleWrapAreKeptAndPaintedWithOpponentsTakingTheNext()
     {
         Start("SelectedColor=15", ads: false, duration: 30);
         Assert.Contains("Preview: colour Red", Harness.Do("click m_NextSkinButton;screen"));
@@ -82,7 +82,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J11_SettingsToggleVibrationRankingsGdprAndClose()
+    public void SettingsToggleVibrationRankingsGdprAndClose()
     {
         // A fresh Play Games account: the stand-in's boards outlive a scene, and other tests report to them.
         typeof(PlayGamesPlatform).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -117,7 +117,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J17_StartStrongerOnRewardStartsAtLevel4AndCountsForItsSkin()
+    public void StartStrongerOnRewardStartsAtLevel4AndCountsForItsSkin()
     {
         Start(duration: 2);
         Round();
@@ -157,7 +157,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J19_AdsAndPromptsAfterRounds()
+    public void AdsAndPromptsAfterRounds()
     {
         Start(duration: 10);
         string s = Round(during: "stick 1 0.3");

@@ -25,7 +25,7 @@ public class RoundTests
     internal static AICharacter Ai(Func<AICharacter, bool> which) => AIManager.Instance.AICharacters.First(a => a.Status == CharacterStatus.Live && which(a));
 
     [Fact]
-    public void J2_RoundRanksEveryoneKeepsScoresAndAVictoryZooms()
+    public void RoundRanksEveryoneKeepsScoresAndAVictoryZooms()
     {
         Play(12, "SocialPlatformLoggedin=1");
         string s = Harness.Do("stick 1 0;wait 3;screen");
@@ -66,7 +66,7 @@ public class RoundTests
     }
 
     [Fact]
-    public void J3_JoystickMovesAndPaints_WallsStop_LeavingTheMapRespawnsAtTheCentre()
+    public void JoystickMovesAndPaints_WallsStop_LeavingTheMapRespawnsAtTheCentre()
     {
         Play();
         float x = P.transform.position.x;
@@ -84,7 +84,7 @@ public class RoundTests
     }
 
     [Fact]
-    public void J4_ReachingALevelShareGrowsCubeSpeedPaintAndViewWithPopups()
+    public void ReachingALevelShareGrowsCubeSpeedPaintAndViewWithPopups()
     {
         Play();
         Splash(P, 10);
@@ -103,7 +103,7 @@ public class RoundTests
     }
 
     [Fact]
-    public void J5_HigherCubesSplashLowerOnes_RespawnScreen_ReturnToMenu()
+    public void HigherCubesSplashLowerOnes_RespawnScreen_ReturnToMenu()
     {
         Play();
         P.IncreaseLevel(true);
@@ -128,7 +128,7 @@ public class RoundTests
     }
 
     [Fact]
-    public void J6_PowerUpsBoostAndSplash_RelocateAndShowEdgeArrows()
+    public void PowerUpsBoostAndSplash_RelocateAndShowEdgeArrows()
     {
         Play();
         while (P.Level < 6) P.IncreaseLevel(true);
@@ -155,7 +155,7 @@ public class RoundTests
     }
 
     [Fact]
-    public void J7_OpponentsWanderFleeChaseSeekPowerUpsAndTurnFromTheBorder()
+    public void OpponentsWanderFleeChaseSeekPowerUpsAndTurnFromTheBorder()
     {
         Play();
         Harness.Do("wait 1");
@@ -188,7 +188,7 @@ public class RoundTests
     }
 
     [Fact]
-    public void J8_ARoundInTheBackgroundOverFiveSecondsEndsWithoutVictory()
+    public void ARoundInTheBackgroundOverFiveSecondsEndsWithoutVictory()
     {
         Play();
         Splash(P, 20);
@@ -201,7 +201,7 @@ public class RoundTests
     }
 
     [Fact]
-    public void J20_SessionEventsCountDaysMinutesPlaysAndCompletedGames()
+    public void SessionEventsCountDaysMinutesPlaysAndCompletedGames()
     {
         long first = Utilities.GetUTCTimeAsMilliseconds() - (long)(3.5 * 86400000);
         string s = Harness.Start(prefs: "IsAppTrackingInitializedFirstTime=1;TotalPlayCount=4;FirstOpenedDate=" + first, adsFill: false);
@@ -216,7 +216,7 @@ public class RoundTests
     }
 
     [Fact]
-    public void J21_MinimapPointsAtEachLiveCharacterInItsColourOverThePaint()
+    public void MinimapPointsAtEachLiveCharacterInItsColourOverThePaint()
     {
         Play();
         string s = Harness.Do("stick 0 1;wait 1;screen");
@@ -234,7 +234,7 @@ public class RoundTests
     }
 
     [Fact]
-    public void J22_OverheadShowsCutNameLevelProgressAndTheLeadersCrown()
+    public void OverheadShowsCutNameLevelProgressAndTheLeadersCrown()
     {
         Play(prefs: "PlayerName=Bartholomew_the_Magnificent");
         Splash(P, 7);

@@ -9,7 +9,7 @@ public class SideTests
     static int Count(string s, string what) { return Regex.Matches(s, Regex.Escape(what)).Count; }
 
     [Fact]
-    public void J23_FpsLabelSafeAreaSkinsPopUpAndEllipsisOnLongNames()
+    public void FpsLabelSafeAreaSkinsPopUpAndEllipsisOnLongNames()
     {
         Harness.Start();
         string menu = Harness.Do("wait 0.5;screen");
@@ -37,7 +37,7 @@ public class SideTests
     }
 
     [Fact]
-    public void J24_CubesBenchmarkAndSpriteScenes()
+    public void CubesBenchmarkAndSpriteScenes()
     {
         string cubes = Harness.Start("cubes");
         Assert.Contains("CubeGenerator 4x4: 16 tiles", cubes);

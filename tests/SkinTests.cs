@@ -23,7 +23,7 @@ public class SkinTests
     }
 
     [Fact]
-    public void J12_ShopListsEverySkinAndEquipIsKeptWornAndOpponentsWearRandomSkins()
+    public void ShopListsEverySkinAndEquipIsKeptWornAndOpponentsWearRandomSkins()
     {
         Harness.Start(prefs: "SkinOpenedParty=1;SelectedSkinIndex=-1;TotalKillCount=3;TotalPlayCount=1;RewardedSkinCounterWizard=1");
         string shop = Harness.Do("click m_SkinsButton;screen");
@@ -53,7 +53,7 @@ public class SkinTests
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void J13_TrySpinsTheWheelThenStartsARoundWithTheSkin(bool videoReady)
+    public void TrySpinsTheWheelThenStartsARoundWithTheSkin(bool videoReady)
     {
         Harness.Start(adsFill: videoReady);
         string spinning = Harness.Do("click m_SkinsButton;click ActionButton 1;wait 3;screen");
@@ -68,7 +68,7 @@ public class SkinTests
     }
 
     [Fact]
-    public void J14_WatchCountsVideosStartsTheCooldownAndUnlocksAtTheLimit()
+    public void WatchCountsVideosStartsTheCooldownAndUnlocksAtTheLimit()
     {
         Harness.Start(adsFill: false);
         Assert.Contains("NoVideoMessage: No video available", Harness.Do("click m_SkinsButton;click ActionButton 5;screen"));
@@ -94,7 +94,7 @@ public class SkinTests
     [InlineData(10, "https://twitter.com/", "Bird")]
     [InlineData(11, "https://www.instagram.com/", "Camera")]
     [InlineData(12, "https://www.youtube.com/", "Rocker")]
-    public void J15_PlatformButtonOpensItsPageAndUnlocksTheSkin(int item, string url, string skin)
+    public void PlatformButtonOpensItsPageAndUnlocksTheSkin(int item, string url, string skin)
     {
         Harness.Start();
         string s = Harness.Do("click m_SkinsButton;click ActionButton " + item + ";screen");
@@ -108,7 +108,7 @@ public class SkinTests
     }
 
     [Fact]
-    public void J16_MetConditionsUnlockAfterARoundAndOnANewDayWithCongratsInTurn()
+    public void MetConditionsUnlockAfterARoundAndOnANewDayWithCongratsInTurn()
     {
         Harness.Start(prefs: "LastDailyPlayDate=" + Ago(24));
         string s = Harness.Do("screen;click instagramButton");
@@ -150,7 +150,7 @@ public class SkinTests
     }
 
     [Fact]
-    public void J18_VictoryShareSendsAShotWithTheWinnersNameAndShare()
+    public void VictoryShareSendsAShotWithTheWinnersNameAndShare()
     {
         Harness.Start(prefs: "PlayerName=Ada");
         ShortRound(2);
